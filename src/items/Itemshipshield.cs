@@ -7,7 +7,6 @@ using Vintagestory.API.Common.Entities;
 using Vintagestory.API.Datastructures;
 using Vintagestory.API.Util;
 using Vintagestory.GameContent;
-using Vintagestory.GameContent.Mechanics;
 
 namespace shipshieldslots.items;
 
