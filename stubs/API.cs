@@ -20,12 +20,18 @@ namespace Vintagestory.API.Common
     public interface ICoreAPI
     {
         ILogger Logger { get; }
+        IAssetManager Assets { get; }
         void RegisterItemClass(string className, Type itemType);
     }
 
     public interface ILogger
     {
         void Notification(string message);
+    }
+
+    public interface IAssetManager
+    {
+        bool Exists(AssetLocation location);
     }
 
     public class CollectibleObject

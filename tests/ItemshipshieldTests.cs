@@ -10,10 +10,24 @@ public class ItemshipshieldTests
 {
     static readonly string ItemJson = Path.Combine(AppContext.BaseDirectory, "assets", "shipshieldslots", "itemtypes", "shipshield.json");
 
+    // The game's textures that these tests have; any other texture file is missing.
+    static readonly string GameAssets = Directory.CreateTempSubdirectory().FullName;
+
+    static ItemshipshieldTests()
+    {
+        foreach (var texture in new[] { "block/metal/sheet/iron1.png", "block/wood/debarked/oak.png", "item/tool/shield/wood.png", "item/tool/shield/leather/red.png", "item/tool/shield/ornate/red.png" })
+        {
+            var file = Path.Combine(GameAssets, "game", "textures", texture);
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            File.WriteAllText(file, "");
+        }
+    }
+
     // As the example does: the mod's Start, then the shipped item JSON, then a stack with attributes.
     static ItemStack Stack(string variant, string attributes = "")
     {
         var api = new HostCoreAPI();
+        api.AssetFolders.Add(GameAssets);
         new shipshieldslotsModSystem().Start(api);
         var stack = new ItemStack(api.LoadItem(ItemJson, variant));
         foreach (var attribute in attributes.Split(' ', StringSplitOptions.RemoveEmptyEntries))
@@ -92,6 +106,8 @@ public class ItemshipshieldTests
     [InlineData("woodmetal", "wood=oak metal=iron color=red deco=ornate", "item/tool/shield/ornate/red.png", "block/wood/debarked/oak.png")]
     [InlineData("metal", "metal=iron", "block/metal/sheet/iron1.png", "block/metal/sheet/iron1.png")]
     [InlineData("woodmetal", "wood=oak metal=iron", "block/wood/debarked/oak.png", "block/wood/debarked/oak.png")]
+    [InlineData("woodmetal", "wood=redwood metal=iron", "block/metal/sheet/iron1.png", "block/metal/sheet/iron1.png")]
+    [InlineData("woodmetalleather", "color=blue", "block/wood/planks/generic.png", "item/tool/shield/wood.png")]
     public void FrontAndBackFollowTheConstructionAndAttributes(string variant, string attributes, string front, string back)
     {
         var textures = Textures(Stack(variant, attributes));

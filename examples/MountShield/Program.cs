@@ -12,6 +12,8 @@ if (args.Length < 3)
 }
 
 var api = new HostCoreAPI();
+// The game's assets folder, where its textures are; without it each texture falls back to the default.
+if (Environment.GetEnvironmentVariable("GAME_ASSETS") is string gameAssets) api.AssetFolders.Add(gameAssets);
 var mod = new shipshieldslotsModSystem();
 mod.Start(api);
 mod.StartClientSide(api);

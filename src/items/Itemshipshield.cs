@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Vintagestory.API.Client;
 using Vintagestory.API.Common;
@@ -214,8 +215,8 @@ class Itemshipshield : ItemShield, IAttachableToEntity
     }
 
     /// <summary>
-    /// Tries the paths in order and returns the first CompositeTexture built without throwing. A
-    /// failure is logged and the next path is tried.
+    /// Tries the paths in order and returns a CompositeTexture for the first whose texture file exists.
+    /// A missing file is logged and the next path is tried.
     /// </summary>
     private CompositeTexture loadTextureWithFallback(string[] paths, string texturePart)
     {
@@ -223,6 +224,8 @@ class Itemshipshield : ItemShield, IAttachableToEntity
         {
             try
             {
+                // Building the texture does not check its file, so a missing one is thrown for here.
+                if (!api.Assets.Exists(new AssetLocation("textures/" + path))) throw new FileNotFoundException(path);
                 return new CompositeTexture(new AssetLocation(path));
             }
             catch
@@ -231,7 +234,7 @@ class Itemshipshield : ItemShield, IAttachableToEntity
             }
         }
 
-        // Used only after every listed path has thrown, so a texture is always returned.
+        // Used only when no listed file exists, so a texture is always returned.
         string defaultTexturePath = "block/wood/planks/generic.png";
         api.Logger.Notification($"ShipShields: [{texturePart}] All paths failed. Using default texture: {defaultTexturePath}");
 
