@@ -127,7 +127,7 @@ class Itemshipshield : ItemShield, IAttachableToEntity
         string collectionCode = stack.Collectible.Code?.ToString() ?? string.Empty;
         string shapeSuffix = stack.Attributes.GetString("shapeSuffix", "default");
 
-        var handles = new Dictionary<string, CompositeTexture>
+        var textures = new Dictionary<string, CompositeTexture>
         {
             ["rim"] = loadTextureWithFallback(new[] {
                 $"block/metal/sheet/{metal}1.png",
@@ -181,7 +181,7 @@ class Itemshipshield : ItemShield, IAttachableToEntity
         };
 
         // Объединяем в базовый словарь
-        foreach (var kvp in handles)
+        foreach (var kvp in textures)
         {
             // An existing entry with the same key is overwritten, not kept.
             var key = $"{kvp.Key}{shapeSuffix}";
