@@ -84,8 +84,7 @@ class Itemshipshield : ItemShield, IAttachableToEntity
             // This lookup needs an exact slot code, unlike the wildcard match above.
             if (shapeByCode != null && shapeByCode.ContainsKey(slotCode))
             {
-                var slotShapeData = shapeByCode[slotCode];
-                string? baseShape = slotShapeData?.Base;
+                string? baseShape = shapeByCode[slotCode]?.Base;
 
                 if (!string.IsNullOrEmpty(baseShape))
                 {
